@@ -26,6 +26,7 @@ public class EnemySpawnManager : MonoBehaviour {
     void Start ()
 	{
 	    gameMode = networkManager.netGamemode;
+	    playersList = networkManager.playersList;
 	    enemySpawnPoints = GetComponentsInChildren<EnemySpawnPoint>();
 	    for (int i = 0; i < enemySpawnPoints.Length; i++)
 	    {

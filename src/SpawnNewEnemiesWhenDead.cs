@@ -19,7 +19,7 @@ public class SpawnNewEnemiesWhenDead : MonoBehaviour {
 					obj.GetComponent<BeastMovementManager>().waypoints[1] = point.GetComponent<EnemySpawnPoint>().wayPoints[0].transform.position;
 					obj.GetComponent<BeastMovementManager>().waypoints[2] = point.GetComponent<EnemySpawnPoint>().wayPoints[1].transform.position;
 				}
-				if(obj.GetComponent<Health>().typeOfEnemy == Health.EnemyTypes.Humanoid) {
+				if(obj.GetComponent<Health>().typeOfEnemy == Health.EnemyTypes.HumanoidAI) {
 					obj.GetComponent<HumanoidMovementManager>().waypoints[1] = point.GetComponent<EnemySpawnPoint>().wayPoints[0].transform.position;
 					obj.GetComponent<HumanoidMovementManager>().waypoints[2] = point.GetComponent<EnemySpawnPoint>().wayPoints[1].transform.position;
 				}

@@ -57,7 +57,7 @@ public class SurvivalEnemySpawnManager : Photon.MonoBehaviour {
 						enemy.GetComponent<BeastMovementManager>().waypoints[1] = enemySpawnPoints[i].GetComponent<EnemySpawnPoint>().wayPoints[0].transform.position;
 						enemy.GetComponent<BeastMovementManager>().waypoints[2] = enemySpawnPoints[i].GetComponent<EnemySpawnPoint>().wayPoints[1].transform.position;
 					}
-					if(enemy.GetComponent<Health>().typeOfEnemy == Health.EnemyTypes.Humanoid) {
+					if(enemy.GetComponent<Health>().typeOfEnemy == Health.EnemyTypes.HumanoidAI) {
 						enemy.GetComponent<HumanoidMovementManager>().waypoints[1] = enemySpawnPoints[i].GetComponent<EnemySpawnPoint>().wayPoints[0].transform.position;
 						enemy.GetComponent<HumanoidMovementManager>().waypoints[2] = enemySpawnPoints[i].GetComponent<EnemySpawnPoint>().wayPoints[1].transform.position;
 					}
