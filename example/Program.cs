@@ -46,11 +46,19 @@ public static class Program
         Console.WriteLine("Joystick pushed forward " + stick.JoystickPosition);
 
         LevelExit exit = UnityEngine.Object.FindObjectsOfType<LevelExit>()[0];
+        DoorManager door = UnityEngine.Object.FindObjectsOfType<DoorManager>()[0];
+        bool doorOpen = false;
         Health enemy = null;
         float enemyHitPoints = 0f;
         for (int frame = 0; frame < 1500 && !exit.levelExitCanvas.activeSelf && !playerHealth.isDead && Time.timeScale > 0f; frame++)
         {
             Engine.Step();
+            if (door.openNow != doorOpen)
+            {
+                doorOpen = door.openNow;
+                Console.WriteLine("t=" + Time.time.ToString("F2") + "s  door " + (doorOpen ? "slid open" : "closed") + " at " + door.transform.position
+                    + ", player at z " + player.transform.position.z.ToString("F1"));
+            }
             Health spawned = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<Health>()).FirstOrDefault(h => h.currentHitPoints > 0f);
             if (enemy == null && spawned != null)
             {
