@@ -50,7 +50,7 @@ public static class Program
         bool doorOpen = false;
         Health enemy = null;
         float enemyHitPoints = 0f;
-        for (int frame = 0; frame < 1500 && !exit.levelExitCanvas.activeSelf && !playerHealth.isDead && Time.timeScale > 0f; frame++)
+        for (int frame = 0; frame < 1500 && !exit.levelExitCanvas.activeSelf && Time.timeScale > 0f; frame++)
         {
             Engine.Step();
             if (door.openNow != doorOpen)

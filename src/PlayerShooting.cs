@@ -111,6 +111,7 @@ public class PlayerShooting : MonoBehaviour {
 		if (!targetVisibility && targetUnvisibTimer < 0 && activeTarget){
 			activeTarget = NextTarget(null, distToTarget);
 			TurnToTarget(activeTarget); 
+			targetVisibility = true;
 		}
 
 		if (!isAiming && autoAiming){

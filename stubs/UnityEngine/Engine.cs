@@ -101,7 +101,25 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>While a frame runs, a component that a script adds wakes at once; one that the
+        /// host adds while building the scene wakes when the next frame starts, so that a prefab
+        /// built in the scene and stored before then is never woken.</summary>
+        internal static bool InFrame;
+
         public static void Step()
+        {
+            InFrame = true;
+            try
+            {
+                RunFrame();
+            }
+            finally
+            {
+                InFrame = false;
+            }
+        }
+
+        static void RunFrame()
         {
             Time.deltaTime = FixedStep * Time.timeScale;
             Time.time += Time.deltaTime;

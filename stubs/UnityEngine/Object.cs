@@ -171,7 +171,7 @@ namespace UnityEngine
         {
             Component component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
-            if (InScene && activeInHierarchy)
+            if (Engine.InFrame && InScene && activeInHierarchy)
                 Engine.Awaken(this);
             return component;
         }
