@@ -343,10 +343,11 @@ namespace UnityEngine
             set { m_LocalPosition = value; }
         }
 
+        /// <summary>Rotations are kept normalised, as Unity keeps them.</summary>
         public Quaternion localRotation
         {
             get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
+            set { m_LocalRotation = Quaternion.Normalize(value); }
         }
 
         public Vector3 localScale
@@ -369,7 +370,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentField ? parentField.rotation * m_LocalRotation : m_LocalRotation; }
-            set { m_LocalRotation = parentField ? Quaternion.Inverse(parentField.rotation) * value : value; }
+            set { localRotation = parentField ? Quaternion.Inverse(parentField.rotation) * value : value; }
         }
 
         public Vector3 forward
