@@ -207,21 +207,7 @@ public class MenuTests : SceneTest
         Assert.True(result.Finished);
     }
 
-    // Built inactive: no Awake runs before the object is stored or its owner is set.
-    static GameObject Inactive(string name, params Type[] types)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        Array.ForEach(types, t => go.AddComponent(t));
-        return go;
-    }
-
-    static GameObject Prefab(string name, params Type[] types)
-    {
-        GameObject go = Engine.AddPrefab(Inactive(name, types));
-        go.SetActive(true);
-        return go;
-    }
+    static GameObject Prefab(string name, params Type[] types) => Engine.AddPrefab(new GameObject(name, types));
 
     static readonly Type[] Body = { typeof(BoxCollider), typeof(PhotonView), typeof(Rigidbody), typeof(MeshRenderer), typeof(MaterialPerOwner), typeof(OnAwakePhysicsSettings) };
 
@@ -308,16 +294,14 @@ public class MenuTests : SceneTest
             return spawner;
         }).ToArray();
         GameObject hider = Level.Make("Hider", null, new Vector3(0f, 3f, 0f), typeof(BoxCollider), typeof(OnClickDisableObj));
-        GameObject[] remote = { Inactive("Remote", typeof(PhotonView), typeof(Rigidbody), typeof(OnAwakePhysicsSettings)),
-            Inactive("Remote2D", typeof(PhotonView), typeof(Rigidbody2D), typeof(OnAwakePhysicsSettings)) };
-        PhotonNetwork.offlineMode = true;
-        PhotonNetwork.CreateRoom(null);
+        GameObject[] remote = { new GameObject("Remote", typeof(PhotonView), typeof(Rigidbody), typeof(OnAwakePhysicsSettings)),
+            new GameObject("Remote2D", typeof(PhotonView), typeof(Rigidbody2D), typeof(OnAwakePhysicsSettings)) };
         // Another player's objects arrive with their owner set before Awake.
         foreach (GameObject go in remote)
-        {
             go.GetComponent<PhotonView>().ownerId = 2;
-            go.SetActive(true);
-        }
+        PhotonNetwork.offlineMode = true;
+        PhotonNetwork.CreateRoom(null);
+        Engine.Step();
         Assert.True(remote[0].GetComponent<Rigidbody>().isKinematic);
         Assert.True(remote[1].GetComponent<Rigidbody2D>().isKinematic);
         Press(0, spawners[0].transform.position);
