@@ -301,10 +301,6 @@ namespace UnityEngine
             return go.GetComponentInParent<T>();
         }
 
-        public void SendMessage(string methodName, params object[] args)
-        {
-            go.SendMessage(methodName, args);
-        }
     }
 
     public class Behaviour : Component
@@ -421,10 +417,6 @@ namespace UnityEngine
             rotation = worldRotation;
         }
 
-        public Transform root
-        {
-            get { return parentField ? parentField.root : this; }
-        }
 
         /// <summary>A direct child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string name)
@@ -451,10 +443,6 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(direction);
         }
 
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
-        }
 
         /// <summary>Turns by Euler angles in local space.</summary>
         public void Rotate(float xAngle, float yAngle, float zAngle)

@@ -13,7 +13,6 @@ namespace UnityEngine.UI
     public class Image : MonoBehaviour
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class Button : MonoBehaviour
