@@ -9,12 +9,9 @@ using UnityEngine;
 public enum PeerState
 {
     PeerCreated,
-    ConnectingToMasterserver,
     ConnectedToMaster,
     JoinedLobby,
-    Joining,
     Joined,
-    Disconnecting,
     Disconnected
 }
 
@@ -52,7 +49,6 @@ public static class PhotonNetwork
     static readonly Dictionary<int, int> lastViewNumber = new Dictionary<int, int>();
     static PeerState state = PeerState.PeerCreated;
     static bool offline;
-    static bool inRoom;
 
     static PhotonNetwork()
     {
@@ -77,12 +73,12 @@ public static class PhotonNetwork
     /// <summary>Alone in any room, the local client is its master.</summary>
     public static bool isMasterClient
     {
-        get { return inRoom; }
+        get { return InRoom; }
     }
 
     internal static bool InRoom
     {
-        get { return inRoom; }
+        get { return state == PeerState.Joined; }
     }
 
     /// <summary>Setting true connects without a server (ConnectedToMaster, OnConnectedToMaster);
@@ -120,7 +116,6 @@ public static class PhotonNetwork
             Debug.Log("PhotonNetwork.ConnectUsingSettings: already connected (" + state + ").");
             return false;
         }
-        state = PeerState.ConnectingToMasterserver;
         player.ID = 1;
         state = PeerState.JoinedLobby;
         Engine.SendToAll("OnJoinedLobby");
@@ -164,8 +159,6 @@ public static class PhotonNetwork
 
     static void EnterRoom()
     {
-        state = PeerState.Joining;
-        inRoom = true;
         state = PeerState.Joined;
         Engine.SendToAll("OnJoinedRoom");
     }
@@ -176,8 +169,6 @@ public static class PhotonNetwork
     {
         if (!connected)
             return;
-        state = PeerState.Disconnecting;
-        inRoom = false;
         offline = false;
         player.ID = -1;
         state = PeerState.Disconnected;
@@ -206,7 +197,7 @@ public static class PhotonNetwork
     /// viewID; the first one's is the instantiationId of them all.</summary>
     static GameObject Spawn(string operation, string prefabName, Vector3 position, Quaternion rotation, int owner)
     {
-        if (!inRoom)
+        if (!InRoom)
         {
             Debug.Log("PhotonNetwork." + operation + ": not in a room (" + state + "), \"" + prefabName + "\" not created.");
             return null;
@@ -242,7 +233,6 @@ public static class PhotonNetwork
     {
         state = PeerState.PeerCreated;
         offline = false;
-        inRoom = false;
         player.ID = -1;
         lastViewNumber.Clear();
     }

@@ -125,11 +125,6 @@ namespace UnityEngine
             get { return transformField; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return activeField; }
