@@ -97,7 +97,8 @@ public static class Level
         return gunData;
     }
 
-    /// <summary>The player prefab "Player", with a rifle (weapon 1) and its cameras.</summary>
+    /// <summary>The player prefab "Player", with a rifle (weapon 1) and its cameras; walking,
+    /// shooting and the walk camera are off until NetworkManager spawns it as this client's.</summary>
     public static GameObject PlayerPrefab(SimpleJoystick joystick, GameObject muzzleFlash)
     {
         GameObject player = new GameObject("Player", typeof(CharacterController), typeof(Animator), typeof(Health), typeof(PhotonView));
@@ -106,6 +107,7 @@ public static class Level
         player.GetComponent<Health>().shieldPoints = 100f;
         GameObject walkCamera = Make("WalkCamera", player.transform, new Vector3(0f, 2.5f, -4f), typeof(Camera));
         walkCamera.tag = "MainCamera";
+        walkCamera.SetActive(false);
         GameObject aimCamera = Make("AimCamera", player.transform, new Vector3(0f, 1.6f, 0.3f), typeof(Camera));
         aimCamera.tag = "MainCamera";
         aimCamera.SetActive(false);
@@ -115,10 +117,12 @@ public static class Level
         WalkMovementManager walk = player.AddComponent<WalkMovementManager>();
         walk.currentCamera = walkCamera.transform;
         walk.movementJoystick = joystick;
+        walk.enabled = false;
         PlayerShooting shooting = player.AddComponent<PlayerShooting>();
         shooting.eyesTransform = eyes.transform;
         shooting.muzzleFlashObject = muzzleFlash;
         shooting.bulletShot = Shot;
+        shooting.enabled = false;
         player.AddComponent<WeaponManager>().weaponList.Add(rifle.gameObject);
         MyMouseLook look = player.AddComponent<MyMouseLook>();
         look.aimCamera = aimCamera.transform;
@@ -193,7 +197,8 @@ public static class Level
         Make("SpawnPoint", null, new Vector3(0f, 0f, -30f), typeof(SpawnPoint));
         Make("Crosshair", null, Vector3.zero, typeof(RectTransform), typeof(Image));
         GameObject muzzleFlash = MuzzleFlashPrefab();
-        PlayerPrefab(Joystick(), muzzleFlash);
+        GameObject player = PlayerPrefab(Joystick(), muzzleFlash);
+        scripts.GetComponent<DropManager>().weaponList.Add(player.GetComponentInChildren<GunData>().gameObject);
         EnemySpawnManager spawner = Spawner(scripts.GetComponent<NetworkManager>(), SoldierPrefab("Soldier", muzzleFlash), Vector3.zero);
         DoorManager door = Door(new Vector3(0f, 1f, 10f));
         door.canOpen = false;

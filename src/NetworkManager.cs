@@ -57,6 +57,11 @@ public class NetworkManager : MonoBehaviour
         SpawnPoint spawnPoint = spawnPoints[Random.Range(0, spawnPoints.Length)];
 
         myPlayerGO = PhotonNetwork.Instantiate(playerPrefabName, spawnPoint.transform.position, spawnPoint.transform.rotation, 0);
+        // The prefab holds its input-driven parts off, so that the copies of other players on this
+        // client do not follow this device's controls: only this client's own player gets them.
+        myPlayerGO.GetComponent<WalkMovementManager>().enabled = true;
+        myPlayerGO.GetComponent<PlayerShooting>().enabled = true;
+        myPlayerGO.transform.Find("WalkCamera").gameObject.SetActive(true);
 
         GetComponent<PlayerDataManager>().LoadPlayerDataFromPlayerPrefs();
         GetComponent<PlayerDataManager>().LoadWeaponDataFromPlayerPrefs();

@@ -44,7 +44,7 @@ public class SurvivalEnemySpawnManager : Photon.MonoBehaviour {
 				enemySpawnPoints[i].enemyPrefab = gameInfo.enemyPrefabsList[Random.Range(0, gameInfo.enemyPrefabsList.Count)];
 			}
 
-			foreach(GameObject player in playersList) {
+			foreach(GameObject player in roomInfo.playersList) {
 				if (Vector3.Distance(player.transform.position, enemySpawnPoints[i].transform.position) < dist && !spawnedPoints[i]) {
 					GameObject enemy = (GameObject)PhotonNetwork.Instantiate(enemySpawnPoints[i].GetComponent<EnemySpawnPoint>().enemyPrefab.name, enemySpawnPoints[i].transform.position, enemySpawnPoints[i].transform.rotation, 0);
 					// Closing the point right away stops other players in range from spawning it

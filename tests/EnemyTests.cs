@@ -252,7 +252,6 @@ public class EnemyTests : SceneTest
         Health health = player.GetComponent<Health>();
         DropManager drops = scripts.GetComponent<DropManager>();
         drops.dropFreq = 1; // every kill drops; the kind is left to chance
-        drops.weaponList.Add(rifle.gameObject);
         string[] boxes = { "AmmoRifle", "ShieldBox", "HPBox25", "HPBox50" };
         foreach (string name in boxes)
             Engine.AddPrefab(new GameObject(name));

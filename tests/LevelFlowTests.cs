@@ -154,6 +154,15 @@ public class LevelFlowTests : SceneTest
         Assert.All(enemies, e => Assert.Equal(30f * 1.33f, e.GetComponent<Health>().hitPoints, 3));
     }
 
+    [Fact]
+    public void The_room_active_at_the_start_spawns_by_the_room_number_rule()
+    {
+        Room(Survival(0), 0f, 2, true);
+        Engine.Run(3);
+        Assert.Equal(new[] { "Boss(Clone)", "Boss(Clone)" }, GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.name));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     static LevelExit ReachExit(int campainNum, int levelNum, System.Action<GameObject> before = null)
     {
         GameObject player = StartCampaign().GetComponent<NetworkManager>().myPlayerGO;

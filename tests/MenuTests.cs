@@ -234,7 +234,7 @@ public class MenuTests : SceneTest
         new GameObject("Gui", typeof(DemoBoxesGui));
         Text info = Level.Label("ConnectionInfo");
         info.gameObject.AddComponent<ConnectionInfo>();
-        GameObject scripts = new GameObject("DemoScripts", typeof(Demo2DJumpAndRun), typeof(OnJoinInstantiate));
+        GameObject scripts = new GameObject("DemoScripts", typeof(Demo2DJumpAndRun), typeof(OnJoinInstantiate), typeof(ConnectAndJoinRandom));
         scripts.GetComponent<OnJoinInstantiate>().ObjectToInstantiate = cubePrefab.transform;
         Engine.Step();
         Assert.Equal(new[] { "PeerCreated", "Connect" }, GUILayout.Drawn);
@@ -242,10 +242,7 @@ public class MenuTests : SceneTest
 
         GUILayout.Click("Connect");
         Engine.Run(2);
-        Assert.Equal("JoinedLobby", info.text);
-        // The demo's lobby script would join; the stand-in's server has no room to join.
-        PhotonNetwork.CreateRoom("demo");
-        Engine.Run(2);
+        Assert.Equal(PeerState.Joined, PhotonNetwork.connectionStateDetailed);
         Assert.Equal("", info.text);
         PhotonView[] boxes = Object.FindObjectsOfType<OnClickRequestOwnership>().Select(b => b.photonView).ToArray();
         Assert.Equal(new[] { -4.5f, -4.5f, -4.5f, 4.5f, 4.5f, 4.5f }, boxes.Select(b => b.transform.position.x));
@@ -278,6 +275,7 @@ public class MenuTests : SceneTest
         GUILayout.Click("Disconnect");
         Engine.Run(2);
         Assert.Equal("Disconnected", info.text);
+        Assert.Contains("Connect", GUILayout.Drawn);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -299,8 +297,8 @@ public class MenuTests : SceneTest
         // Another player's objects arrive with their owner set before Awake.
         foreach (GameObject go in remote)
             go.GetComponent<PhotonView>().ownerId = 2;
+        new GameObject("DemoScripts", typeof(ConnectAndJoinRandom));
         PhotonNetwork.offlineMode = true;
-        PhotonNetwork.CreateRoom(null);
         Engine.Step();
         Assert.True(remote[0].GetComponent<Rigidbody>().isKinematic);
         Assert.True(remote[1].GetComponent<Rigidbody2D>().isKinematic);

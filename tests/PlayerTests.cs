@@ -76,8 +76,15 @@ public class PlayerTests : SceneTest
             Assert.Equal(new[] { player }, network.playersList);
             Assert.Same(network.playersList, Object.FindObjectsOfType<EnemySpawnManager>()[0].playersList);
         }
-        new GameObject("SecondPlayer").tag = "Player";
-        Engine.Step();
+        // Another player's copy, made on this client from the same prefab, stays off this device's controls.
+        GameObject other = (GameObject)Object.Instantiate(Engine.GetPrefab("Player"), new Vector3(5f, 0f, -30f), Quaternion.identity);
+        other.GetComponent<PhotonView>().ownerId = 2;
+        SimpleJoystick stick = Object.FindObjectsOfType<SimpleJoystick>()[0];
+        stick.OnPointerDown(new PointerEventData { position = (Vector2)stick.joystick.position + new Vector2(0f, 300f) });
+        Engine.Run(11);
+        Assert.True(network.myPlayerGO.transform.position.z > -29f);
+        Assert.True(other.transform.position == new Vector3(5f, 0f, -30f));
+        Assert.Same(network.myPlayerGO.transform, Camera.main.transform.parent);
         Assert.Equal(2, network.playersList.Count);
         Assert.Empty(Engine.Exceptions);
     }
@@ -147,6 +154,11 @@ public class PlayerTests : SceneTest
         float hitPoints = near.currentHitPoints;
         Press("Fire1");
         Assert.Equal(hitPoints - rifle.damage, near.currentHitPoints, 3);
+        float yaw = player.transform.rotation.eulerAngles.y;
+        CrossPlatformInputManager.SetAxis("Mouse X", 10f);
+        Engine.Step();
+        CrossPlatformInputManager.SetAxis("Mouse X", 0f);
+        Assert.Equal(yaw + 20f, player.transform.rotation.eulerAngles.y, 1);
         Engine.Run(10);
         Press("AimOn");
         Assert.False(player.GetComponent<MyMouseLook>().enabled);
@@ -249,7 +261,6 @@ public class PlayerTests : SceneTest
         Health player = Player(scripts).GetComponent<Health>();
         DropManager drops = scripts.GetComponent<DropManager>();
         drops.dropFreq = 1; // every humanoid and beast death drops a box
-        drops.weaponList.Add(player.GetComponentInChildren<GunData>().gameObject);
         foreach (string box in new[] { "HPBox50", "ShieldBox", "HPBox25", "AmmoRifle" })
             Engine.AddPrefab(new GameObject(box)).tag = "Box";
         Health beast = Foe(Health.EnemyTypes.Beast, 2, typeof(CapsuleCollider), typeof(NavMeshAgent), typeof(Animator),

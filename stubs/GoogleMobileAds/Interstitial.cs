@@ -32,7 +32,6 @@ namespace GoogleMobileAds.Api
         /// </summary>
         public static InterstitialAd Showing;
 
-        public event EventHandler<EventArgs> AdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
 
         private readonly string adUnitId;
@@ -47,7 +46,7 @@ namespace GoogleMobileAds.Api
 
         /// <summary>
         /// An empty or null ad unit id fails with "Invalid ad unit id"; any other loads a blank ad
-        /// at once and raises AdLoaded.
+        /// at once.
         /// </summary>
         public void LoadAd(AdRequest request)
         {
@@ -61,10 +60,6 @@ namespace GoogleMobileAds.Api
             }
 
             loaded = true;
-            if (AdLoaded != null)
-            {
-                AdLoaded(this, EventArgs.Empty);
-            }
         }
 
         /// <summary>

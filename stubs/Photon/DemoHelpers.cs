@@ -1,7 +1,28 @@
-// Stand-in for the demo helpers shipped with Photon PUN, not the real ones: mouse input turned
-// into OnClick / OnPressRight messages and drag gestures, and a colour per player. In-process,
-// one local client; the host drives the mouse through UnityEngine.Input.
+// Stand-in for the demo helpers shipped with Photon PUN, not the real ones: joining a room once
+// connected, mouse input turned into OnClick / OnPressRight messages and drag gestures, and a
+// colour per player. In-process, one local client; the host drives the mouse through
+// UnityEngine.Input.
 using UnityEngine;
+
+/// <summary>Put in the scene: once connected (the scene itself connects), joins a random room,
+/// or creates one when no room can be joined.</summary>
+public class ConnectAndJoinRandom : UnityEngine.MonoBehaviour
+{
+    void OnConnectedToMaster()
+    {
+        PhotonNetwork.JoinRandomRoom();
+    }
+
+    void OnJoinedLobby()
+    {
+        PhotonNetwork.JoinRandomRoom();
+    }
+
+    void OnPhotonRandomJoinFailed()
+    {
+        PhotonNetwork.CreateRoom(null);
+    }
+}
 
 /// <summary>Put on the camera: raycasts mouse presses into the scene and sends the object hit
 /// OnClick (left press and release without a drag) or OnPressRight (right press).</summary>

@@ -18,11 +18,6 @@ public enum PeerState
 public enum PhotonTargets
 {
     All,
-    Others,
-    MasterClient,
-    AllBuffered,
-    OthersBuffered,
-    AllViaServer,
     AllBufferedViaServer
 }
 

@@ -44,8 +44,7 @@ public class PhotonView : Photon.MonoBehaviour
     }
 
     /// <summary>Calls, on every component of this object, the [PunRPC] methods of that name that
-    /// take these arguments, when the target includes this client (Others reach nobody: the client
-    /// is alone in its room).</summary>
+    /// take these arguments: every target that the scripts name includes this client.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (!PhotonNetwork.InRoom)
@@ -55,10 +54,6 @@ public class PhotonView : Photon.MonoBehaviour
         }
         if (parameters == null)
             parameters = new object[] { null };
-        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered)
-            return;
-        if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient)
-            return;
         bool found = false;
         foreach (Component component in gameObject.GetComponents<Component>())
             foreach (MethodInfo method in RpcMethods(component.GetType(), methodName, parameters))

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (not the game's code): the Animator keeps its parameters, layer
-// weights and the state each layer plays; no animation is run, so a host sets a state with Play.
+// Stand-in for the Unity engine (not the game's code): the Animator keeps its parameters and the
+// state each layer plays; no animation is run, so a host sets a state with Play.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly List<string> layers = new List<string> { "Base Layer" };
-        readonly Dictionary<int, float> weights = new Dictionary<int, float>();
         readonly Dictionary<int, int> states = new Dictionary<int, int>();
 
         public void SetBool(string name, bool value)
@@ -32,12 +31,6 @@ namespace UnityEngine
             parameters[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            object value;
-            return parameters.TryGetValue(name, out value) ? (float)value : 0f;
-        }
-
         /// <summary>Layers are known by name from their first use.</summary>
         public int GetLayerIndex(string layerName)
         {
@@ -46,15 +39,9 @@ namespace UnityEngine
             return layers.IndexOf(layerName);
         }
 
+        /// <summary>No animation is run, so a layer's weight changes nothing.</summary>
         public void SetLayerWeight(int layerIndex, float weight)
         {
-            weights[layerIndex] = weight;
-        }
-
-        public float GetLayerWeight(int layerIndex)
-        {
-            float weight;
-            return weights.TryGetValue(layerIndex, out weight) ? weight : layerIndex == 0 ? 1f : 0f;
         }
 
         /// <summary>Plays a state by its full path, "Layer.State", on that layer.</summary>

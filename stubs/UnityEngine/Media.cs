@@ -18,20 +18,17 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying;
 
         /// <summary>Every clip played, one-shots included, in order.</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
 
         public void Play()
         {
-            isPlaying = true;
             played.Add(clip);
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)

@@ -39,8 +39,6 @@ namespace UnityEngine
         {
             if (type == "i")
                 return int.Parse(text);
-            if (type == "f")
-                return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             return text;
         }
 
@@ -60,22 +58,12 @@ namespace UnityEngine
             return Get(key, defaultValue);
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Get(key, defaultValue);
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Get(key, defaultValue);
         }
 
         public static void SetInt(string key, int value)
-        {
-            Values[key] = value;
-        }
-
-        public static void SetFloat(string key, float value)
         {
             Values[key] = value;
         }
@@ -94,7 +82,7 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filePath)));
-            File.WriteAllLines(filePath, Values.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + " "
+            File.WriteAllLines(filePath, Values.Select(p => (p.Value is int ? "i" : "s") + " "
                 + Uri.EscapeDataString(p.Key) + " "
                 + Uri.EscapeDataString(Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture))));
         }
