@@ -43,11 +43,12 @@ public class BeastMovementManager : MonoBehaviour {
         else {
             targetIndicator.color = Color.green;
             // Advances only within 0.5 m of the current waypoint; NextWaypoint wraps the last
-            // index back to 0.
+            // index back to 0. Heading for the waypoint every frame leads a beast whose target is
+            // gone back to its patrol.
             if (Vector3.Distance(transform.position, waypoints[currentWaypoint]) < 0.5f) {
                 currentWaypoint = NextWaypoint(currentWaypoint);
-                nav.SetDestination(waypoints[currentWaypoint]);
             }
+            nav.SetDestination(waypoints[currentWaypoint]);
             SearchTarget();
         }
 

@@ -44,7 +44,7 @@ public class CameraCollision : MonoBehaviour
 
         // The camera must be placed at its default offset before the default distance is measured.
         MoveToTarget(colliding);
-        defaultDistToTarget = Vector3.Distance(transform.position, transform.parent.position);
+        defaultDistToTarget = Vector3.Distance(transform.position, targetPosition);
         UpdateCameraClipPoints(transform.position, transform.rotation, ref defaultCameraClipPoints);
         UpdateCameraClipPoints(transform.position, transform.rotation, ref adjustedCameraClipPoints);
 
@@ -106,9 +106,10 @@ public class CameraCollision : MonoBehaviour
 
         Camera cam = Camera.main;
         float z = cam.nearClipPlane;
-        // Corner half-width is derived from the field of view and near plane distance; height
-        // follows from the aspect ratio, for example x 0.2 at aspect 2 gives y 0.1.
-        float x = Mathf.Tan(cam.fieldOfView/3.41f)*z;
+        // Corner half-width is derived from the vertical field of view (degrees), the near plane
+        // distance and the aspect ratio; height follows from the aspect ratio, for example x 0.2 at
+        // aspect 2 gives y 0.1.
+        float x = Mathf.Tan(cam.fieldOfView/2*Mathf.Deg2Rad)*z*cam.aspect;
         float y = x/cam.aspect;
 
         intoArray[0] = (atRotation * new Vector3(-x, y, z)) + cameraPosition;

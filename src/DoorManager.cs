@@ -67,7 +67,8 @@ public class DoorManager : MonoBehaviour
             }
         }
 
-        // Dead enemies are pruned first so a corpse in the doorway does not keep the door open.
+        // Dead enemies and destroyed objects, which send no trigger exit, are pruned first so they
+        // do not keep the door open.
         int inDoorObjectsListCount = CheckList();
 
         if (inDoorObjectsListCount == 0)
@@ -194,7 +195,7 @@ public class DoorManager : MonoBehaviour
 
     bool DetectDiedEnemy(Collider col)
     {
-        if (col.tag == "DiedEnemy")
+        if (!col || col.tag == "DiedEnemy")
             return true;
         return false;
     }

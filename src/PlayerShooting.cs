@@ -144,7 +144,7 @@ public class PlayerShooting : MonoBehaviour {
 			GetComponent<WalkMovementManager> ().enabled = false;
 			transform.FindChild("WalkCamera").gameObject.SetActive(false);
 			transform.FindChild("AimCamera").gameObject.SetActive(true);
-			crosshair.GetComponent<UnityEngine.UI.Image>().color = new Color(255, 19, 19, 255);
+			crosshair.GetComponent<UnityEngine.UI.Image>().color = new Color(1f, 19/255f, 19/255f, 1f);
 			isAiming = true;
 			aimTimer = 0.2f;
 		}
@@ -269,7 +269,7 @@ public class PlayerShooting : MonoBehaviour {
 	/// <summary>
 	/// Returns null when no enemy is visible. With no previous target it returns the nearest
 	/// visible enemy within distToTarget. Otherwise it returns the nearest other visible enemy, the
-	/// old one if it is the only visible enemy, or null if the others are out of range.
+	/// only visible enemy when there is just one, or null if the others are out of range.
 	/// </summary>
 	GameObject NextTarget(GameObject oldActiveTarget, float distToTarget){
 		GameObject[] potentialTargets;
@@ -309,7 +309,7 @@ public class PlayerShooting : MonoBehaviour {
 
 		if (oldActiveTarget != null) {
 			if (visibleTargets.Count == 1) {
-				return oldActiveTarget;
+				return visibleTargets[0];
 			}
 			foreach (GameObject target in visibleTargets) {
 				if (Vector3.Distance (target.transform.position, transform.position) < distToTarget && oldActiveTarget != target) {

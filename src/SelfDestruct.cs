@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts down, then only the master client removes the object: network-instantiated objects
-/// through PhotonNetwork.Destroy, others locally.
+/// Counts down, then removes the object: a network-instantiated one only on the master client,
+/// through PhotonNetwork.Destroy, others locally on every client.
 /// </summary>
 public class SelfDestruct : Photon.MonoBehaviour {
 
@@ -10,10 +10,10 @@ public class SelfDestruct : Photon.MonoBehaviour {
 
 	void Update () {
 		selfDestructTime -= Time.deltaTime;
-		if (selfDestructTime <= 0 && PhotonNetwork.isMasterClient) {
+		if (selfDestructTime <= 0) {
 			PhotonView targetPhotonView = GetComponent <PhotonView> ();
 			if (targetPhotonView != null && targetPhotonView.instantiationId != 0) {
-				PhotonNetwork.Destroy (gameObject);
+				if (PhotonNetwork.isMasterClient) PhotonNetwork.Destroy (gameObject);
 			} else {
 				    Destroy (gameObject);
 			}

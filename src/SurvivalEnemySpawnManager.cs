@@ -25,7 +25,8 @@ public class SurvivalEnemySpawnManager : Photon.MonoBehaviour {
 	}
 	
 	void Update () { 
-		SpawnEnemies();
+		// Only the master client spawns, so enemies are created once over the network.
+		if (PhotonNetwork.isMasterClient) SpawnEnemies();
 	}
 	
 	void SpawnEnemies() {

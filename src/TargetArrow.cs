@@ -14,13 +14,13 @@ public class TargetArrow : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		target = scripts.GetComponent<CurrentTargetManager>().currentTarget;
-		Quaternion euler = transform.rotation;
+		Vector3 euler = transform.rotation.eulerAngles;
 		transform.LookAt(target.transform.position);
-		// These are quaternion components, not angles. x comes from the camera, y from the look
-		// rotation, and z is zeroed.
-		euler.x = walkCamera.rotation.x;
-		euler.y = transform.rotation.y;
+		// Euler angles: the pitch comes from the camera, the yaw from the look rotation, and the
+		// roll is zeroed.
+		euler.x = walkCamera.rotation.eulerAngles.x;
+		euler.y = transform.rotation.eulerAngles.y;
 		euler.z = 0;
-		transform.rotation = euler;
+		transform.rotation = Quaternion.Euler(euler.x, euler.y, euler.z);
 	}
 }

@@ -79,6 +79,13 @@ public class EnemyTests : SceneTest
         Assert.False(beast.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
         Engine.Run(110);
         Assert.True(beast == null);
+
+        // A beast whose quarry leaves the room goes back to its patrol.
+        beast = Beast(V(10f, -30f));
+        Engine.Run(30);
+        Object.Destroy(player.gameObject);
+        Engine.Run(2);
+        Assert.Equal(V(10f, -30f), beast.GetComponent<NavMeshAgent>().destination);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -121,6 +128,7 @@ public class EnemyTests : SceneTest
         Transform arrow = Level.Make("TargetArrow", null, V(10f, -24f), typeof(TargetArrow)).transform;
         arrow.GetComponent<TargetArrow>().walkCamera = player.transform.Find("WalkCamera");
         Engine.Step();
+        Assert.Equal(270f, arrow.rotation.eulerAngles.y, 1); // at the checkpoint from the first frame
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
 
         player.transform.position = V(0f, -24f);
@@ -222,6 +230,11 @@ public class EnemyTests : SceneTest
         Assert.True(door.openNow);
         Kill(soldier);
         Engine.Step();
+        Assert.False(door.openNow);
+        soldier = Spawn("Soldier", V(40f, 40f));
+        Engine.Run(2);
+        Object.Destroy(soldier); // sends no trigger exit
+        Engine.Run(2);
         Assert.False(door.openNow);
 
         player.transform.position = V(40f, 40f);

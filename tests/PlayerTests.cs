@@ -193,6 +193,11 @@ public class PlayerTests : SceneTest
         Press("NextTarget");
         Engine.Step();
         Assert.False(Faces(player, b));
+        // The current target hidden too, the only visible enemy is the next one.
+        Level.Make("Wall", null, new Vector3(0f, 1f, -17f), typeof(BoxCollider)).transform.localScale = new Vector3(0.6f, 3f, 0.2f);
+        Engine.Step();
+        Press("NextTarget");
+        Assert.True(Faces(player, b));
     }
 
     [Fact]
@@ -377,6 +382,13 @@ public class PlayerTests : SceneTest
 
         Level.Make("Wall", null, new Vector3(4f, 3f, 3.5f), typeof(BoxCollider)).transform.localScale = new Vector3(4f, 0.5f, 0.5f);
         Engine.Step();
-        Assert.InRange(Vector3.Distance(view.transform.position, player.transform.position), 1f, 4f);
+        // Pulled in to where the nearest near-plane corner's ray from the head meets the wall.
+        Assert.Equal(2.77f, Vector3.Distance(view.transform.position, new Vector3(4f, 1.2f, 6f)), 2);
+
+        // A block beside the view, clear of the near plane's corners, moves nothing.
+        Object.Destroy(GameObject.Find("Wall"));
+        Level.Make("Block", null, new Vector3(5f, 4.5f, 2f), typeof(BoxCollider)).transform.localScale = new Vector3(0.8f, 3f, 3f);
+        Engine.Run(2);
+        Assert.True(view.transform.position == new Vector3(4f, 5f, 1f));
     }
 }
