@@ -78,14 +78,14 @@ public class BeastMovementManager : MonoBehaviour {
 
         possibleTargets = GameObject.FindGameObjectsWithTag("Player");
         activeTarget = null;
-        foreach (GameObject loto in possibleTargets) {
+        foreach (GameObject possibleTarget in possibleTargets) {
             RaycastHit hit;
-            Ray ray = new Ray(transform.position + beastPosOffset, Vector3.Normalize(loto.transform.position + loto.GetComponent<Health>().enemyPosOffset - (transform.position + beastPosOffset)));
+            Ray ray = new Ray(transform.position + beastPosOffset, Vector3.Normalize(possibleTarget.transform.position + possibleTarget.GetComponent<Health>().enemyPosOffset - (transform.position + beastPosOffset)));
             if (Physics.Raycast(ray, out hit, searchTargetRadius)) {
                 if (hit.collider.tag != null) {
                     if (hit.distance < closest) {
                         if (hit.collider.tag == "Player") {
-                            activeTarget = loto;
+                            activeTarget = possibleTarget;
                             closest = hit.distance;
                         }
                     }

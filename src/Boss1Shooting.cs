@@ -123,17 +123,17 @@ public class Boss1Shooting : MonoBehaviour {
             if (Physics.Raycast(ray, out rHit, fireRange)) {
                 if (rHit.collider.tag != null ) {
                     Transform target = rHit.collider.transform;
-                    Health selfH = target.GetComponent<Health>();
+                    Health hitHealth = target.GetComponent<Health>();
                     // Walks up the hierarchy so a hit on a child collider damages the owning
                     // Health.
-                    while (selfH == null && target.parent) {
+                    while (hitHealth == null && target.parent) {
                         target = target.parent;
-                        selfH = target.GetComponent<Health>();
+                        hitHealth = target.GetComponent<Health>();
                     }
                     // Damage is 80 to 120 percent of base, sent to all clients; 5 gives 4 to 6.
-                    if (selfH != null) {
+                    if (hitHealth != null) {
                         // Damage
-                        selfH.GetComponent<PhotonView>().RPC("TakeDamage", PhotonTargets.All, UnityEngine.Random.Range(machineGunDamage*0.8f, machineGunDamage*1.2f));
+                        hitHealth.GetComponent<PhotonView>().RPC("TakeDamage", PhotonTargets.All, UnityEngine.Random.Range(machineGunDamage*0.8f, machineGunDamage*1.2f));
                     }
                 }
                 // Graphics Things
@@ -155,14 +155,14 @@ public class Boss1Shooting : MonoBehaviour {
         if (Physics.Raycast(ray, out rHit, fireRange)) {
             if (rHit.collider.tag != null ) {
                 Transform target = rHit.collider.transform;
-                Health selfH = target.GetComponent<Health>();
-                while (selfH == null && target.parent) {
+                Health hitHealth = target.GetComponent<Health>();
+                while (hitHealth == null && target.parent) {
                     target = target.parent;
-                    selfH = target.GetComponent<Health>();
+                    hitHealth = target.GetComponent<Health>();
                 }
-                if (selfH != null) {
+                if (hitHealth != null) {
                     // Damage
-                    selfH.GetComponent<PhotonView>().RPC("TakeDamage", PhotonTargets.All, UnityEngine.Random.Range(cannonDamage*0.8f, cannonDamage*1.2f));
+                    hitHealth.GetComponent<PhotonView>().RPC("TakeDamage", PhotonTargets.All, UnityEngine.Random.Range(cannonDamage*0.8f, cannonDamage*1.2f));
                 }
             }
             // Graphics Things
@@ -199,15 +199,15 @@ public class Boss1Shooting : MonoBehaviour {
 
         possibleTargets = GameObject.FindGameObjectsWithTag("Player");
         activeTarget = null;
-        foreach (GameObject loto in possibleTargets) {
+        foreach (GameObject possibleTarget in possibleTargets) {
             RaycastHit rHit;
-            Ray ray = new Ray(aimSensor.position, Vector3.Normalize(loto.transform.position + playerPosOffset - aimSensor.position));
+            Ray ray = new Ray(aimSensor.position, Vector3.Normalize(possibleTarget.transform.position + playerPosOffset - aimSensor.position));
             if (Physics.Raycast(ray, out rHit, fireRange)) {
                 Debug.DrawLine (ray.origin, rHit.point, Color.green); 
                 if (rHit.collider.tag != null) {
                     if (rHit.distance < closest) {
                         if (rHit.collider.tag == "Player") {
-                            activeTarget = loto;
+                            activeTarget = possibleTarget;
                             closest = rHit.distance;
                             canSee = true;
                         }

@@ -158,9 +158,9 @@ public class DoorManager : MonoBehaviour
             {
                 // A temporary audio source is added and destroyed after the clip length so
                 // overlapping lock sounds do not cut each other off.
-                var auser = gameObject.AddComponent<AudioSource>();
-                auser.PlayOneShot(doorIsLocked, 0.7f);
-                Destroy(auser, doorIsLocked.length);
+                var lockedSound = gameObject.AddComponent<AudioSource>();
+                lockedSound.PlayOneShot(doorIsLocked, 0.7f);
+                Destroy(lockedSound, doorIsLocked.length);
             }
         }
 

@@ -63,9 +63,9 @@ public class DropManager : Photon.MonoBehaviour
 		// alien weapon.
 		if (gameObject.GetComponent<NetworkManager> ().gameMode == NetworkManager.GameModes.Survival && Random.Range (0, 3) == 0) 
 		{
-			int lwv = Random.Range (0, 10);
+			int alienWeaponRoll = Random.Range (0, 10);
 
-			if (lwv == 0)
+			if (alienWeaponRoll == 0)
 				PhotonNetwork.Instantiate ("AlienAssaultWeaponPickup", pos, Quaternion.identity, 0);
 			else 
 				PhotonNetwork.Instantiate ("AK47uWeaponPickup", pos, Quaternion.identity, 0);

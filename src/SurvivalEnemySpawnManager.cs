@@ -89,13 +89,13 @@ public class SurvivalEnemySpawnManager : Photon.MonoBehaviour {
 		}
 
 		// Corpses and drops from the last room are removed almost at once through SelfDestruct.
-		foreach(GameObject caster in GameObject.FindGameObjectsWithTag("DiedEnemy")) {
-			caster.GetComponent<SelfDestruct>().enabled = true;
-			caster.GetComponent<SelfDestruct>().selfDestructTime = 0.01f;
+		foreach(GameObject diedEnemy in GameObject.FindGameObjectsWithTag("DiedEnemy")) {
+			diedEnemy.GetComponent<SelfDestruct>().enabled = true;
+			diedEnemy.GetComponent<SelfDestruct>().selfDestructTime = 0.01f;
 		}
-		foreach(GameObject caster in GameObject.FindGameObjectsWithTag("Drop")) {
-			caster.GetComponent<SelfDestruct>().enabled = true;
-			caster.GetComponent<SelfDestruct>().selfDestructTime = 0.01f;
+		foreach(GameObject drop in GameObject.FindGameObjectsWithTag("Drop")) {
+			drop.GetComponent<SelfDestruct>().enabled = true;
+			drop.GetComponent<SelfDestruct>().selfDestructTime = 0.01f;
 		}
 	}
 }
