@@ -13,8 +13,7 @@ public class AlwaysInvisibleScript : MonoBehaviour
 	/// </summary>
 	void Update () {
         if (GetComponent<Image>().color.a != 0) {
-            Color colorTemp = new Color(0, 0, 0, 0);
-            GetComponent<Image>().color = colorTemp;
+            GetComponent<Image>().color = new Color(0, 0, 0, 0);
         }
 	}
 }

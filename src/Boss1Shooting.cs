@@ -78,7 +78,7 @@ public class Boss1Shooting : MonoBehaviour {
         if (activeTarget == null) {
             // Slerp with a per-frame fraction eases the head back rather than turning it at a
             // fixed angular speed.
-            turretHead.localRotation = Quaternion.Slerp(turretHead.transform.localRotation, defaultHeadRotation, turretRotationSpeed*Time.deltaTime); 
+            turretHead.localRotation = Quaternion.Slerp(turretHead.localRotation, defaultHeadRotation, turretRotationSpeed*Time.deltaTime); 
             activeTarget = FindTarget(); 
         }
 
@@ -112,7 +112,7 @@ public class Boss1Shooting : MonoBehaviour {
         // Every fire point shoots in the same frame, so one volley fires per machineGunFireRate.
         foreach (Transform fPoint in machineGunFirePoints) {
             // Spins the barrel holder by mgRotationSpeed degrees per volley, not per second.
-            fPoint.parent.transform.Rotate(0f, 0f, mgRotationSpeed);
+            fPoint.parent.Rotate(0f, 0f, mgRotationSpeed);
        
             RaycastHit rHit;
             Vector3 tempForward = fPoint.forward; // change forward vector Y axis to prevent going thru the ground
@@ -240,12 +240,11 @@ public class Boss1Shooting : MonoBehaviour {
 
     void TurnToTarget(GameObject activeTarget) {
         //TurnToTarget
-        Quaternion tempRot = Quaternion.identity;
         Quaternion currentRot = turretHead.localRotation;
         // LookAt only computes the goal rotation; the head is then set from currentRot by Slerp in
         // the same frame.
         turretHead.LookAt(activeTarget.transform.position);
-        tempRot = turretHead.localRotation;
+        Quaternion tempRot = turretHead.localRotation;
         // Zeroing x and z leaves a rotation about the Y axis, so the head turns without tilting.
         tempRot.x = 0;
         tempRot.z = 0;

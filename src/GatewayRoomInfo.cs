@@ -45,7 +45,7 @@ public class GatewayRoomInfo : MonoBehaviour
 			{
 				// Players are parented to this room before it is moved below, so they move with it
 				// and keep their place in it.
-				pObject.transform.parent = this.gameObject.transform;
+				pObject.transform.parent = transform;
 			}
 
 			//Changing Door State <DoorManager> .

@@ -76,7 +76,7 @@ public class PlayerShooting : MonoBehaviour {
 		targetUnvisibTimer -= Time.deltaTime;
 
 		if (activeTarget) {
-			Vector3 target = Camera.main.WorldToScreenPoint(activeTarget.transform.FindChild("TargetIndicator").transform.position);
+			Vector3 target = Camera.main.WorldToScreenPoint(activeTarget.transform.FindChild("TargetIndicator").position);
 			crosshair.transform.position = target;
 		}
 		else {
@@ -231,9 +231,8 @@ public class PlayerShooting : MonoBehaviour {
 	/// </summary>
 	void TurnToTarget(GameObject activeTarget){
 		if (activeTarget) {
-			var oldRot = Quaternion.identity;
 			transform.LookAt(activeTarget.transform.position);
-			oldRot = transform.rotation;
+			var oldRot = transform.rotation;
 			oldRot.x = 0; oldRot.z = 0;
 			transform.rotation = oldRot;
 		}
@@ -258,7 +257,7 @@ public class PlayerShooting : MonoBehaviour {
 			enemyRay = new Ray (eyesTransform.position, Vector3.Normalize ((target.transform.position + target.GetComponent<Health>().enemyPosOffset) - eyesTransform.position));
 		}
 		if (Physics.Raycast(enemyRay, out rayHit, distToTarget)){
-			if (rayHit.collider.gameObject.transform.IsChildOf(target.transform)){
+			if (rayHit.collider.transform.IsChildOf(target.transform)){
 				return true;
 			}
 		}
@@ -342,9 +341,8 @@ public class PlayerShooting : MonoBehaviour {
 		}
 
 		Ray shootRay = new Ray (rayOrigin,rayDirection);
-		Transform hitTransform;
-		Vector3 hitPoint = new Vector3 (0f, 0f, 0f);
-		hitTransform = FindClosestHitObject (shootRay, out hitPoint);
+		Vector3 hitPoint;
+		Transform hitTransform = FindClosestHitObject (shootRay, out hitPoint);
 
 		if(hitTransform != null) {	
 			Health enemyHealth = hitTransform.GetComponent <Health> ();
@@ -378,7 +376,7 @@ public class PlayerShooting : MonoBehaviour {
 		gunAudio = gameObject.AddComponent<AudioSource> ();
 		gunAudio.PlayOneShot (bulletShot, 0.3f);
 		Destroy(gunAudio, bulletShot.length);
-		GameObject gunLight = (GameObject) PhotonNetwork.Instantiate (muzzleFlashObject.name, gunData.transform.position, gunData.transform.rotation, 0);
+		GameObject gunLight = PhotonNetwork.Instantiate (muzzleFlashObject.name, gunData.transform.position, gunData.transform.rotation, 0);
 		gunLight.GetComponent<LineRenderer> ().SetPosition (0, gunLight.transform.position);
 		gunLight.GetComponent<LineRenderer> ().SetPosition (1, hitPoint);
 		gunLight.transform.parent = gunData.transform;

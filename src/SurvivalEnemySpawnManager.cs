@@ -47,7 +47,7 @@ public class SurvivalEnemySpawnManager : Photon.MonoBehaviour {
 
 			foreach(GameObject player in roomInfo.playersList) {
 				if (Vector3.Distance(player.transform.position, enemySpawnPoints[i].transform.position) < dist && !spawnedPoints[i]) {
-					GameObject enemy = (GameObject)PhotonNetwork.Instantiate(enemySpawnPoints[i].GetComponent<EnemySpawnPoint>().enemyPrefab.name, enemySpawnPoints[i].transform.position, enemySpawnPoints[i].transform.rotation, 0);
+					GameObject enemy = PhotonNetwork.Instantiate(enemySpawnPoints[i].GetComponent<EnemySpawnPoint>().enemyPrefab.name, enemySpawnPoints[i].transform.position, enemySpawnPoints[i].transform.rotation, 0);
 					// Closing the point right away stops other players in range from spawning it
 					// again in the same frame.
 					spawnedPoints[i] = true;
